@@ -1,5 +1,4 @@
 using Maps.Plugins.Interfaces;
-using Maps.Plugins.Interfaces.Exceptions;
 using Maps.Plugins.Interfaces.Services;
 using System;
 using System.Collections.Generic;

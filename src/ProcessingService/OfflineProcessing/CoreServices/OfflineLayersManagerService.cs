@@ -1,7 +1,6 @@
 using Rendario.Applications.Perseus.Base.Types;
 using Maps.Plugins.Interfaces;
 using Maps.Plugins.Interfaces.Services;
-using Maps.Plugins.Interfaces.Services.DataImportService;
 using System;
 using System.Collections.Generic;
 using System.Threading;

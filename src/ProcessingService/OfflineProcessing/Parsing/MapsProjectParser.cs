@@ -3,12 +3,11 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Xml;
 using System.Xml.XPath;
-using Fei.Applications.Perseus.Plugin.Interfaces.DataStructures;
+using Rendario.Applications.Perseus.Plugin.Interfaces.DataStructures;
 using Maps.Plugins.Interfaces;
 using Maps.Plugins.DataTypes;
 using ProcessingService.OfflineProcessing.DataStructures;
 using System.IO;
-using Plugin.SEM.Datastructures.Exceptions;
 
 namespace ProcessingService.OfflineProcessing.Parsing
 {

@@ -1,6 +1,5 @@
 using Rendario.Applications.Perseus.Plugin.SEM.Manager;
 using Rendario.Applications.Perseus.Plugin.SEM.Plugin.AcquisitionSettings;
-using Rendario.Applications.Perseus.Plugin.SEM.Plugin.MeaSettings;
 
 using Maps.Common.Extensions;
 using Maps.Plugins.Interfaces;

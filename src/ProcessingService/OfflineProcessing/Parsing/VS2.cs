@@ -1,6 +1,5 @@
 using Rendario.Applications.Perseus.Base.Types;
 using Rendario.Applications.Perseus.Plugin.SEM.Manager;
-using Rendario.Applications.Perseus.Plugin.SEM.Model.Project;
 using Rendario.Applications.Perseus.Plugin.SEM.Plugin.AcquisitionSettings;
 
 using Maps.Common.Extensions;

@@ -1,6 +1,6 @@
-using Fei.Applications.Perseus.Plugin.Interfaces.DataStructures;
-using Fei.Applications.Perseus.Plugin.SEM.MEAProcessing;
-using Fei.Applications.Perseus.Plugin.Services;
+using Rendario.Applications.Perseus.Plugin.Interfaces.DataStructures;
+using Rendario.Applications.Perseus.Plugin.SEM.MEAProcessing;
+using Rendario.Applications.Perseus.Plugin.Services;
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -53,9 +53,7 @@ namespace ProcessingService.OfflineProcessing.SemServices
                 var group = new GroupCreationContract() { DisplayName = disp, Tag = tag };
 
                 var taskId = processingService.TryEnqueueTask(command, group, queueName);
-                // Recorded unconditionally, including for live-tracker tasks and whatever id
-                // TryEnqueueTask returns on failure.
-                lastTaskIdsPerTileset[tag] = taskId;
+                SetParents(tag, taskId, param);
             }
         }
 

@@ -1,4 +1,4 @@
-using Fei.Applications.Perseus.Base.Types;
+using Rendario.Applications.Perseus.Base.Types;
 using Plugin.SEM.Interfaces;
 using System;
 using System.Collections.Generic;

@@ -6,11 +6,8 @@ using System.Runtime.Serialization;
 using Plugin.SEM.Infrastructure.Shared;
 using Plugin.SEM.Interfaces;
 using Plugin.SEM.Interfaces.Mea;
-using Plugin.SEM.Interfaces.Microscope;
 using Plugin.SEM.Interfaces.Shared;
-using Plugin.SEM.Interfaces.Commands;
 using Plugin.SEM.Model.Project;
-using Plugin.SEM.Infrastructure.Ui;
 
 namespace Plugin.SEM.Model.Project
 {

@@ -3,7 +3,6 @@ using System.Runtime.Serialization;
 using Plugin.SEM.Datastructures;
 using Plugin.SEM.Infrastructure.Shared;
 using Plugin.SEM.Interfaces;
-using Plugin.SEM.Interfaces.DataStructures;
 
 namespace Plugin.SEM.Model.Project
 {
