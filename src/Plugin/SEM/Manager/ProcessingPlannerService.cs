@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using BraroTec.ProcessingService.TaskDefinitions;
 using Maps.Plugins.Interfaces;
+using Plugin.SEM.Datastructures;
 using Plugin.SEM.Infrastructure;
 using Plugin.SEM.Interfaces;
 using Rendario.Applications.Perseus.Plugin.SEM.MEAProcessing;
@@ -37,7 +38,12 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Manager
             ISemAcquisitionParametersNoExtDep parameters = processingHelper.GetTilesetParameters(tileLayer)
                 ?? throw new ArgumentException($"The tile layer {tileLayer.DisplayName} ({tileLayer.Guid}) has no acquisition parameters.", nameof(tileLayer));
             string folder = dataStorageSettings.ConfigurationProvider.GetTileLayerDataFolder(tileLayer);
+            // The energy settings, dwell time and reduced area are the layer's, the same for each tile.
+            int usedEnergyLevels = parameters.MeaSettings.NumberOfUsedEnergyLevels;
+            int referenceEnergyIndex = parameters.MeaSettings.UsedEnergiesReferenceEnergyIndex;
+            double dwellTime = parameters.DwellTime;
             IReducedAreaParameters reducedArea = parameters.ReducedAreaParameters;
+            Rectangle reducedAreaLocation = reducedArea.IsUsed ? reducedArea.Location : null;
 
             var tasks = tileLayer.Tiles
                 .Where(tile => includeNotAcquiredTiles || tile.Acquired)
@@ -49,10 +55,10 @@ namespace Rendario.Applications.Perseus.Plugin.SEM.Manager
                     InputFiles = Enumerable.Range(tileLayer.FirstPlaneIndex, (int)tileLayer.Planes)
                         .Select(plane => Path.Combine(folder, dataStorageSettings.ImageNameGenerator.GetTileFilename(tile.Row, tile.Column, plane, 0, 0, "tif")))
                         .ToList(),
-                    NumberOfUsedEnergyLevels = parameters.MeaSettings.NumberOfUsedEnergyLevels,
-                    ReferenceEnergyIndex = parameters.MeaSettings.UsedEnergiesReferenceEnergyIndex,
-                    DwellTime = parameters.DwellTime,
-                    ReducedArea = reducedArea.IsUsed ? reducedArea.Location : null,
+                    NumberOfUsedEnergyLevels = usedEnergyLevels,
+                    ReferenceEnergyIndex = referenceEnergyIndex,
+                    DwellTime = dwellTime,
+                    ReducedArea = reducedAreaLocation,
                     VsVersion = options.VsVersion,
                 })
                 .ToList();
