@@ -1,4 +1,5 @@
 using System;
+using System.IO;
 using System.Linq;
 using System.Windows.Media;
 using Plugin.SEM.Datastructures;
@@ -55,6 +56,15 @@ namespace OfflineProcessing.Tests
             Assert.Equal(2, mea.ReferenceEnergyIndex);
             Assert.Equal(1, mea.UsedEnergiesReferenceEnergyIndex);
             Assert.Equal("1, 4", mea.NumberOfFramesString);
+        }
+
+        [Fact]
+        public void ParseProject_ReadsSettingsFilesThatAnotherReaderHoldsOpen()
+        {
+            using (File.Open(Path.Combine(Samples.Newer, "SEM.data"), FileMode.Open, FileAccess.Read, FileShare.Read))
+            {
+                Assert.IsType<SemProjectSettings>(Samples.Parse(Samples.Newer).Project.Settings);
+            }
         }
 
         [Fact]

@@ -3,11 +3,6 @@ using System.IO;
 using BraroTec.ProcessingService.Service;
 using Plugin.SEM.Infrastructure;
 using ProcessingService.OfflineProcessing.Parsing;
-using Xunit;
-
-// The parser opens a SEM.data file for reading and writing, which Mono refuses while another
-// test holds the same sample file open; the test classes share the samples, so they run one by one.
-[assembly: CollectionBehavior(DisableTestParallelization = true)]
 
 namespace OfflineProcessing.Tests
 {

@@ -192,8 +192,8 @@ namespace ProcessingService.OfflineProcessing.Parsing
             DataContractSerializer ds = new DataContractSerializer(typeof(T), emptyTypesList, int.MaxValue, true, true, null, resolver);
 
             // FileMode.Open throws when the file is missing, which for a layer drops that layer in
-            // ParseProject.
-            using (FileStream fs = new FileStream(path, FileMode.Open))
+            // ParseProject. Read access only, so other readers of the same project are not refused.
+            using (FileStream fs = new FileStream(path, FileMode.Open, FileAccess.Read))
             {
                 return (T)ds.ReadObject(fs);
             }
