@@ -75,6 +75,17 @@ namespace OfflineProcessing.Tests
         }
 
         [Fact]
+        public void FewerEnergyLevels_DropAReferenceIndexThatNoLongerFits()
+        {
+            var mea = (OfflineSemMeaSettingsCheckable)Samples.Parse(Samples.Older).Project.TileLayers[0].Item2.MeaSettings;
+
+            mea.NumberOfEnergyLevels = 1;
+
+            Assert.Null(mea.ReferenceEnergyLevel);
+            Assert.Equal(-1, mea.UsedEnergiesReferenceEnergyIndex);
+        }
+
+        [Fact]
         public void ParseProject_ReadsVersion1FromTheOlderPluginFolder()
         {
             string folder = Samples.Copy(Samples.Older);

@@ -111,8 +111,8 @@ namespace Plugin.SEM.Model.Project
         private void ResetTilesEnergyLevels()
         {
             // With a single level the only valid reference would be index 0, so the selection is
-            // cleared before the rebuild.
-            if (EnergyLevels.Count() == 1)
+            // cleared before the rebuild; so is an index that the new level count leaves out.
+            if (EnergyLevels.Count() == 1 || ReferenceEnergyIndex >= NumberOfEnergyLevels)
             {
                 ReferenceEnergyIndex = NoEnergyIndex;
             }
