@@ -61,7 +61,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             {
                 try
                 {
-                    var offlineTileLayer = ParserCorePart(parser, layerGuid);
+                    var offlineTileLayer = ParseCorePart(parser, layerGuid);
                     ISemAcquisitionParametersNoExtDep offlinePluginTileLayer = ParsePluginPart(pathToProject, offlineTileLayer, project.VsVersion);
 
                     // For backward compatibility, if source and raw elemental planes don't exist then add them.
@@ -94,7 +94,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             return project;
         }
 
-        private static OfflineTileLayer ParserCorePart(Maps2xProjectParser parser, Guid layerGuid)
+        private static OfflineTileLayer ParseCorePart(Maps2xProjectParser parser, Guid layerGuid)
         {
             OfflineTileLayer tileLayer = new OfflineTileLayer(layerGuid);
 

@@ -210,10 +210,10 @@ namespace ProcessingService.OfflineProcessing.Parsing
             readonly Dictionary<string, Type> normalTypes = new Dictionary<string, Type>();
             public UnknownTypesDataContractResolver()
             {
-                Assembly mscorelib = Assembly.GetAssembly(typeof(int));
+                Assembly mscorlib = Assembly.GetAssembly(typeof(int));
                 using (var provider = new Microsoft.CSharp.CSharpCodeProvider())
                 {
-                    foreach (var ti in mscorelib.DefinedTypes)
+                    foreach (var ti in mscorlib.DefinedTypes)
                     {
                         if (ti.Namespace == "System")
                         {

@@ -75,11 +75,11 @@ namespace ProcessingService.OfflineProcessing.SemServices
         /// <summary>
         /// An empty tag or a live-tracker task gets no parent, and so does the first task of a tag.
         /// </summary>
-        private TaskDependencyCreationContract GetTaskDependencies(string tag, BraroTec.ProcessingService.TaskDefinitions.TaskParameters taskPArameters)
+        private TaskDependencyCreationContract GetTaskDependencies(string tag, BraroTec.ProcessingService.TaskDefinitions.TaskParameters taskParameters)
         {
             if (string.IsNullOrWhiteSpace(tag))
                 return new TaskDependencyCreationContract(true, new int[0]);
-            if (taskPArameters is LiveTrackerTaskParameters)
+            if (taskParameters is LiveTrackerTaskParameters)
                 return new TaskDependencyCreationContract(true, new int[0]);
             int previousTaskId = 0;
             if (lastTaskIdsPerTileset.TryGetValue(tag, out previousTaskId))
