@@ -126,8 +126,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             T value;
             if (!TryParseSingleXmlValue(currentNode, $"./{DefaultNs}:{name}", out value, namespaceManager))
             {
-                string tilesetName = currentId.ToString();
-                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", tilesetName, projectPath));
+                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", currentId.ToString(), projectPath));
             }
             return value;
         }
@@ -137,8 +136,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             T value;
             if (!TryParseSingleXmlValue(node, $"./{DefaultNs}:{name}", out value, namespaceManager))
             {
-                string tilesetName = currentId.ToString();
-                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", tilesetName, projectPath));
+                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", currentId.ToString(), projectPath));
             }
             return value;
         }
@@ -151,8 +149,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             T value;
             if (!TryParseSingleXmlValue(node, $"./{ns}:{name}", out value, namespaceManager))
             {
-                string tilesetName = currentId.ToString();
-                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", tilesetName, projectPath));
+                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", currentId.ToString(), projectPath));
             }
             return value;
         }

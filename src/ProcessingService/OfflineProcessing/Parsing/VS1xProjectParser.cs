@@ -40,8 +40,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             T value;
             if (!TryParseSingleXmlValue(node, $"//{name}", out value, namespaceManager))
             {
-                string tilesetName = currentId.ToString();
-                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", tilesetName, projectPath));
+                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", currentId.ToString(), projectPath));
             }
             return value;
         }
@@ -51,8 +50,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
             T value;
             if (!TryParseSingleXmlValue(currentNode, $"//{name}", out value, namespaceManager))
             {
-                string tilesetName = currentId.ToString();
-                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", tilesetName, projectPath));
+                throw new XmlException(FormatXmlExceptionMessage($"<{name}>", currentId.ToString(), projectPath));
             }
             return value;
         }

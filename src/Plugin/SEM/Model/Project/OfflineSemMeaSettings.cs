@@ -122,7 +122,7 @@ namespace Plugin.SEM.Model.Project
             {
                 // Depths grow evenly from FirstOpticalDepth; with spacing 5e-8 and three levels
                 // they are 0, 5e-8 and 1e-7.
-                double opticalDepth = FirstOpticalDepth + (double)i * OpticalSpacing;
+                double opticalDepth = FirstOpticalDepth + i * OpticalSpacing;
                 double landingEnergy = 0;
                 ISemMeaEnergyLevel newEnergyLevel = new SemMeaEnergyLevel(opticalDepth, landingEnergy, 1E-10);
                 // Every rebuilt level takes ReferenceNumberOfFrames, so per-level frame counts are
