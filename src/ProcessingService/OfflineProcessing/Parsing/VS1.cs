@@ -157,7 +157,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
                 CurrentJobType = Plugin.SEM.Interfaces.Enums.JobType.OpenReducedAreaConfiguration,
             };
 
-            // Load ReducedAreaAqcuisitionSettings
+            // Load ReducedAreaAcquisitionSettings
             var reducedAreaSettings = parser.GetNode("ReducedAreaSettings");
             acquisitionParameters.ReducedAreaParameters.IsUsed = parser.GetValue<bool>("Use", reducedAreaSettings);
             double left = parser.GetValue<double>("Left", reducedAreaSettings);

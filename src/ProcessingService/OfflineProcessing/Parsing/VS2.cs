@@ -292,7 +292,7 @@ namespace ProcessingService.OfflineProcessing.Parsing
                     return result;
                 }
 
-                // Don't have any clue what's wrong with these and no good way to chech without adding specific classes.
+                // Don't have any clue what's wrong with these and no good way to check without adding specific classes.
                 if (typeName == "guid")
                 {
                     return typeof(Guid);

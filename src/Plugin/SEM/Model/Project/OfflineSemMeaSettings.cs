@@ -47,7 +47,7 @@ namespace Plugin.SEM.Model.Project
 
 
         /// <summary>
-        /// The full landing energy, i.g. mainly the default landing energy of the beam
+        /// The full landing energy, e.g. mainly the default landing energy of the beam
         /// </summary>
         public double StartingEnergy
         {
