@@ -14,7 +14,7 @@ using Xunit;
 namespace OfflineProcessing.Tests
 {
     /// <summary>
-    /// J2: a newer-generation project, MapsProject.xml with SEM.data files.
+    /// A newer-generation project, MapsProject.xml with SEM.data files.
     /// </summary>
     public class NewerProjectTests
     {

@@ -14,7 +14,7 @@ using Xunit;
 namespace OfflineProcessing.Tests
 {
     /// <summary>
-    /// J1: an older-generation project, MapsProject.xml with a VSTileSet.xml per layer.
+    /// An older-generation project, MapsProject.xml with a VSTileSet.xml per layer.
     /// </summary>
     public class OlderProjectTests
     {

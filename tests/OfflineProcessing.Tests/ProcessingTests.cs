@@ -15,7 +15,7 @@ using Xunit;
 namespace OfflineProcessing.Tests
 {
     /// <summary>
-    /// J3: the processing of a parsed project's tile sets, queued with the processing service.
+    /// The processing of a parsed project's tile sets, queued with the processing service.
     /// </summary>
     public class ProcessingTests
     {
